@@ -27,8 +27,8 @@ sealed class Game : IDisposable
 		p.BeginOutputReadLine();
 	}
 
-	//! A new empty Documents folder
-	public static string NewDocs() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "torlazo_" + Guid.NewGuid().ToString("N"))).FullName;
+	//! A new empty Documents folder (the stand-in's photo album goes beside it)
+	public static string NewDocs() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "torlazo_" + Guid.NewGuid().ToString("N"), "Documents")).FullName;
 
 	public string Log { get { lock (sb) return sb.ToString(); } }
 	public byte[] Save => File.ReadAllBytes(Path.Combine(docs, "SYSTEMSAVE"));

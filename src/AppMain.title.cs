@@ -222,6 +222,11 @@ namespace proj_torlazo
 					mainjob_4_20();
 					break;
 
+				// 実績一覧
+				case 80:
+					mainjob_4_80();
+					break;
+
 				// ゲーム開始
 				case 30:
 					blind_sw = 1;
@@ -257,6 +262,30 @@ namespace proj_torlazo
 					subjob = 16;
 					break;
 			}
+		}
+
+		//! 実績一覧：リストのスライドインと選択中項目の拡大（戻り値：位置に着いた項目数）
+		private static int mainjob_4_80_sub2()
+		{
+			int cnt = 0;
+			jobcnt1++;
+			for (int i = 0; i < def_collections_max; i++)
+			{
+				int x = System.Math.Max(def_pos_achieve_list[0], (int)scene_w + 10 + i * 100 - jobcnt1 * 24);
+				if (x == def_pos_achieve_list[0]) cnt++;
+				float m = 1f;
+				if (i == mainjob_4_80_work_nowsel)
+				{
+					mainjob_4_80_work_mul[i] += mainjob_4_80_work_mulspd[i];
+					if (mainjob_4_80_work_mul[i] > 1.2f || mainjob_4_80_work_mul[i] < 1f) mainjob_4_80_work_mulspd[i] = -mainjob_4_80_work_mulspd[i];
+					m = mainjob_4_80_work_mul[i];
+				}
+				SpriteTile s = spr[def_spr_achieve_listtop + i];
+				float[] p = calc_sprpos(def_tin_menu, m, x, def_pos_achieve_list[1] + i * def_pos_achieve_list_h_ofs);
+				s.Scale = new Vector2(s.CalcSizeInPixels().X * m, s.CalcSizeInPixels().Y * m);
+				s.Position = new Vector2(p[0], base_h - p[1]);
+			}
+			return cnt;
 		}
 
 		//! アルファをtgtまで上げる

@@ -74,8 +74,6 @@ namespace proj_torlazo
 		/// </summary>
 		private static void frame_update()
 		{
-			nmicnt++;
-
 			// セーブ失敗
 			if (savesys_sw == 0 && savesys_sub1 < 0 && mainjob != def_mainjob_id_autosave_warning && infomsg_wait_sw == 0)
 			{
@@ -117,10 +115,6 @@ namespace proj_torlazo
 			base_cx = base_w / 2;
 			base_cy = base_h / 2;
 			scene_w = base_w;
-			scene_h = base_h;
-			scene_s = 1;
-			scene_ox = 0;
-			scene_oy = 0;
 
 			spr = new SpriteTile[def_spr_max];
 			ti = new TextureInfo[ti_max];

@@ -26,6 +26,16 @@ public class BootTests
 	}
 
 	[Fact]
+	public void A_save_that_cannot_be_written_gives_message_4()
+	{
+		string docs = Game.NewDocs();
+		Directory.CreateDirectory(Path.Combine(docs, "SYSTEMSAVE"));	// not a file: reading and writing fail
+		using var g = new Game(docs);
+		g.Press("Info : Message 0 =", "Circle").Press("Info : Message 1 =", "Circle").Until("Info : Message 4 = WARNING / The save data could not be created.");
+		Assert.DoesNotContain("Info : Message 3 =", g.End());
+	}
+
+	[Fact]
 	public void Second_start_reads_the_save_and_its_volumes()
 	{
 		string docs = Game.NewDocs();

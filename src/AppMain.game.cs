@@ -10,6 +10,9 @@ namespace proj_torlazo
 	/// </summary>
 	public partial class AppMain
 	{
+		//! ブロックスプライト数：盤面 6x7 マス全部（def_spr_pzl_blocks_max の 40 では 1 段目まで埋まると足りない）
+		private const int	def_gmpzl_blkspr_max	= def_pzl_field_width * (def_pzl_field_buf_h - 2);
+
 		//==============================================================================
 		// 初期化
 
@@ -214,7 +217,7 @@ namespace proj_torlazo
 		private static int gmsub_find_freespr(int z, int from)
 		{
 			int i;
-			for (i = from; i < def_spr_pzl_blocks_max - 1; i++)
+			for (i = from; i < def_gmpzl_blkspr_max - 1; i++)
 			{
 				if (spr[def_spr_pzl_blocks + i] == null)
 					break;
@@ -394,7 +397,7 @@ namespace proj_torlazo
 						pzl_initbuf[y][x] = new st_pzl_buffer((y == 0 || y == def_pzl_field_buf_h - 1 || x == 0 || x == def_pzl_field_buf_w - 1) ? def_pzl_block_sts.wall : def_pzl_block_sts.none);
 				}
 			}
-			reset_sprite(def_spr_pzl_blocks, def_spr_pzl_blocks + def_spr_pzl_blocks_max - 1, false, false, false);
+			reset_sprite(def_spr_pzl_blocks, def_spr_pzl_blocks + def_gmpzl_blkspr_max - 1, false, false, false);
 			pzl_buf = new st_pzl_buffer[def_pzl_field_buf_h][];
 			for (y = 0; y < def_pzl_field_buf_h; y++)
 				pzl_buf[y] = (st_pzl_buffer[])pzl_initbuf[y].Clone();

@@ -126,6 +126,14 @@ public class GameTests
 	}
 
 	[Fact]
+	public void Each_block_of_a_full_field_has_its_own_sprite()
+	{
+		Setup();
+		var b = Field("121212/343434/565656/212121/434343/656565/121212", true);
+		Assert.Equal(42, b.SelectMany(r => r).Where(c => c.num > 0).Select(c => c.spr).Distinct().Count());
+	}
+
+	[Fact]
 	public void Linked_halves_fall_together()
 	{
 		Setup();

@@ -94,6 +94,7 @@ namespace proj_torlazo
 					case def_mainjob_id_fonts_notice:		mainjob_fonts_notice(); break;
 					case def_mainjob_id_dordavia_logo:		mainjob_dordavia_logo(); break;
 					case def_mainjob_id_title:				mainjob_title(); break;
+					case def_mainjob_id_game_normal:		mainjob_game_normal(); break;
 				}
 			}
 
@@ -168,7 +169,7 @@ namespace proj_torlazo
 			def_spr_pzl_msg = 6;
 			def_spr_pzl_pts = 7;
 			def_spr_pzl_chain = 8;
-			def_spr_pzl_blocks = 10;	// 10～49
+			def_spr_pzl_blocks = 100;	// 100～141（メッセージ文字 40～63 と重ねない）
 
 			// テクスチャファイル（英語名、日本語名、横分割、縦分割、幅、高さ、中心X、中心Y）
 			sprf_filelist = new spr_files[] {
@@ -295,11 +296,11 @@ namespace proj_torlazo
 
 			// PZL 消去ブロック数毎の点数（0～42個）
 			def_pzl_point_block = new int[] {
-				0, 0, 0, 30, 50, 80, 120, 160, 200, 250, 300,
-				360, 420, 480, 550, 620, 700, 780, 860, 950, 1040,
-				1140, 1240, 1340, 1450, 1560, 1680, 1800, 1920, 2050, 2180,
-				2320, 2460, 2600, 2750, 2900, 3060, 3220, 3380, 3550, 3720,
-				3900, 4080
+				0, 0, 0, 90, 150, 240, 360, 480, 600, 750, 900,
+				1080, 1260, 1440, 1650, 1860, 2100, 2340, 2580, 2850, 3120,
+				3420, 3720, 4020, 4350, 4680, 5040, 5400, 5760, 6150, 6540,
+				6960, 7380, 7800, 8250, 8700, 9180, 9660, 10140, 10650, 11160,
+				11700, 12240
 			};
 			// 連鎖倍率（0～21連鎖）
 			def_pzl_point_chain = new int[] { 1, 1, 2, 4, 6, 8, 10, 12, 14, 16, 18, 20, 22, 24, 26, 28, 30, 32, 34, 36, 38, 40 };
@@ -308,7 +309,7 @@ namespace proj_torlazo
 			// 落下速さ（１段落ちるまでのフレーム数）
 			def_pzl_drop_speed = new float[] { 48f, 44f, 40f, 36f, 33f, 30f, 27f, 24f, 22f, 20f, 18f, 16f, 14f, 12f, 11f, 10f, 9f, 8f, 7f, 6f };
 			// ステージ通過点数
-			def_pzl_stage_target = new int[] { 300, 500, 800, 1100, 1500, 2000, 2500, 3000, 3600, 4200, 4800, 5500, 6200, 7000, 7800, 8600, 9500, 10500, 11500, 12500 };
+			def_pzl_stage_target = new int[] { 900, 1500, 2400, 3300, 4500, 6000, 7500, 9000, 10800, 12600, 14400, 16500, 18600, 21000, 23400, 25800, 28500, 31500, 34500, 37500 };
 			// エンドレス レベルアップ ブロック数
 			def_pzl_lup_blocks = new int[] { 20, 40, 60, 80, 100, 120, 140, 160, 180, 200, 220, 240, 260, 280, 300, 320, 340, 360, 380, 400 };
 			// 子ブロックの位置（0:上、1:右、2:下、3:左）

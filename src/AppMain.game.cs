@@ -12,6 +12,8 @@ namespace proj_torlazo
 	{
 		//! ブロックスプライト数：盤面 6x7 マス全部（def_spr_pzl_blocks_max の 40 では 1 段目まで埋まると足りない）
 		private const int	def_gmpzl_blkspr_max	= def_pzl_field_width * (def_pzl_field_buf_h - 2);
+		//! ログ用メッセージ名（menu.png の段 def_gmpzl_menus_trialend から）
+		private static readonly string[] gmpzl_msgname = { "TRIAL END", "GAME OVER", "STAGE CLEAR", "PTS", "CHAIN", "NEW RECORD", "START", "-", "ALL CLEAR", "READY" };
 
 		//==============================================================================
 		// 初期化
@@ -335,7 +337,6 @@ namespace proj_torlazo
 		//! 毎フレーム：メッセージの拡大縮小、操作ブロックの脈動、消えるブロックの点滅
 		private static void mainjob_game_normal_sub_anime1()
 		{
-			string[] msgname = { "TRIAL END", "GAME OVER", "STAGE CLEAR", "PTS", "CHAIN", "NEW RECORD", "START", "-", "ALL CLEAR", "READY" };
 			SpriteTile s = spr[def_spr_pzl_msg];
 
 			// メッセージ（1:拡大して出る 2:縮小して消える）
@@ -347,7 +348,7 @@ namespace proj_torlazo
 				{
 					gmpzl_work_msg_mul = 1f;
 					gmpzl_work_msg_mode = 0;
-					Console.WriteLine("Game : Message = " + msgname[s.TileIndex2D.Y - def_gmpzl_menus_trialend]);
+					Console.WriteLine("Game : Message = " + gmpzl_msgname[s.TileIndex2D.Y - def_gmpzl_menus_trialend]);
 				}
 				else if (gmpzl_work_msg_mul <= def_gmpzl_work_msg_mulmin)
 				{

@@ -14,6 +14,8 @@ namespace proj_torlazo
 		private const int	def_gmpzl_blkspr_max	= def_pzl_field_width * (def_pzl_field_buf_h - 2);
 		//! ログ用メッセージ名（menu.png の段 def_gmpzl_menus_trialend から）
 		private static readonly string[] gmpzl_msgname = { "TRIAL END", "GAME OVER", "STAGE CLEAR", "PTS", "CHAIN", "NEW RECORD", "START", "-", "ALL CLEAR", "READY" };
+		//! 消去判定の方向（0:右 1:下 2:右下 3:左下）
+		private static readonly int[,] gmpzl_erase_dir = { { 1, 0 }, { 0, 1 }, { 1, 1 }, { -1, 1 } };
 
 		//==============================================================================
 		// 初期化
@@ -240,8 +242,7 @@ namespace proj_torlazo
 		//! (x,y)から dir 方向（0:右 1:下 2:右下 3:左下）に１ずつ増える／減る３個以上の並びを消去に。1～6なら1を返す
 		private static int mainjob_game_normal_sub_blk_erase_chk(int x, int y, int dir)
 		{
-			int[,] d = { { 1, 0 }, { 0, 1 }, { 1, 1 }, { -1, 1 } };
-			int dx = d[dir, 0], dy = d[dir, 1];
+			int dx = gmpzl_erase_dir[dir, 0], dy = gmpzl_erase_dir[dir, 1];
 			int n = 1, step = 0, i, cnt = 0;
 			string s = pzl_buf[y][x].num.ToString();
 			while (pzl_buf[y + n * dy][x + n * dx].num >= 1)

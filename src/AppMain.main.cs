@@ -26,7 +26,7 @@ namespace proj_torlazo
 		{
 			Console.WriteLine("Main : Start " + project_name + " Ver." + project_ver_maj + "." + project_ver_min + "." + project_ver_rel);
 			graphics = new GraphicsContext();
-			Director.Initialize();
+			Director.Initialize(context: graphics);
 			scene = new Scene();
 			Director.Instance.RunWithScene(scene, true);
 			rnd = new Random();

@@ -302,7 +302,7 @@ namespace proj_torlazo
 			spr[def_spr_title_menu + 1].BlendMode = BlendMode.Normal;
 			spr[def_spr_title_menu + 1].Color.A = def_fadespeed_fast;
 			spr[def_spr_title_menu + 1].Visible = false;
-			scene.AddChild(spr[def_spr_title_menu + 1], def_pos_inputcheck_base_y);
+			scene.AddChild(spr[def_spr_title_menu + 1], def_zid_title_menu - 1);
 
 			spr[def_spr_title_menu + 2] = new SpriteTile();
 			spr[def_spr_title_menu + 2].TextureInfo = ti[13];

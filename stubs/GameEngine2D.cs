@@ -114,7 +114,9 @@ namespace Sce.PlayStation.HighLevel.GameEngine2D
 		Director() { }
 		public static Director Instance { get; private set; }
 		internal Scene CurrentScene;
-		public static void Initialize() { Instance ??= new Director(); }
+		internal GraphicsContext GL;
+		// Without a context the director makes its own, and the device has room for one only.
+		public static void Initialize(GraphicsContext context = null) { Instance ??= new Director { GL = context ?? new GraphicsContext() }; }
 		public void RunWithScene(Scene scene, bool manualUpdate) { CurrentScene = scene; }
 		public void Update() { }
 		public void Render() { }

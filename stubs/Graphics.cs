@@ -5,7 +5,13 @@ namespace Sce.PlayStation.Core.Graphics
 {
 	public class GraphicsContext : IDisposable
 	{
-		public GraphicsContext() { Device.Start(); }
+		static bool made;
+		public GraphicsContext()
+		{
+			if (made) throw new InvalidOperationException("only one GraphicsContext can be made");
+			made = true;
+			Device.Start();
+		}
 		public void SwapBuffers() { Device.EndFrame(); }
 		public void Dispose() { }
 	}

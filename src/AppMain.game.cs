@@ -6,7 +6,7 @@ using Sce.PlayStation.HighLevel.GameEngine2D.Base;
 namespace proj_torlazo
 {
 	/// <summary>
-	/// ゲームノーマル／エンドレス：mainjob_game_normal（AppMain.4.cs）のサブ処理
+	/// ゲームノーマル／エンドレス：mainjob_game_normal（AppMain.game_normal.cs）のサブ処理
 	/// </summary>
 	public partial class AppMain
 	{

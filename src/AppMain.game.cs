@@ -274,7 +274,7 @@ namespace proj_torlazo
 		{
 			gmpzl_work_total += pts;
 			numsprset_update(def_gmpzl_work_numspr_total, gmpzl_work_total, true);
-			if (gmpzl_now_game_mode == 0)
+			if (gmpzl_now_game_mode == def_pzl_game_mode.normal)
 			{
 				gmpzl_work_stgscr += pts;
 				numsprset_update(def_gmpzl_work_numspr_stgscr, gmpzl_work_stgscr, true);
@@ -284,12 +284,12 @@ namespace proj_torlazo
 				gmpzl_work_hiscore = gmpzl_work_total;
 				numsprset_update(def_gmpzl_work_numspr_hiscore, gmpzl_work_hiscore, true);
 			}
-			if (gmpzl_now_game_mode == 1 && gmpzl_work_total >= 10000 && gmpzl_chkflg_100k == false)
+			if (gmpzl_now_game_mode == def_pzl_game_mode.endless && gmpzl_work_total >= 10000 && gmpzl_chkflg_100k == false)
 			{
 				achievement_unlock(def_achievelist_endless10000);
 				gmpzl_chkflg_100k = true;
 			}
-			Console.WriteLine("Game : Points + " + pts + " = " + gmpzl_work_total + (gmpzl_now_game_mode == 0 ? " / stage = " + gmpzl_work_stgscr : ""));
+			Console.WriteLine("Game : Points + " + pts + " = " + gmpzl_work_total + (gmpzl_now_game_mode == def_pzl_game_mode.normal ? " / stage = " + gmpzl_work_stgscr : ""));
 		}
 
 		//==============================================================================

@@ -19,13 +19,13 @@ namespace proj_torlazo
 					gmpzl_work_waku_anime_cnt -=1;
 					if(gmpzl_work_waku_anime_cnt <= 0)
 					{
-						gmpzl_work_waku_anime_cnt = 10;
+						gmpzl_work_waku_anime_cnt = gmpzl_work_waku_anime_spd;
 						gmpzl_work_waku_anime = (gmpzl_work_waku_anime+1) % 4;
 						spr[def_spr_pzl_waku].TileIndex2D = new Vector2i(gmpzl_work_waku_anime,0);
 					}
 				}
 				
-				if( (gpad_start.os >= 0)&&(subjob >= 100)&&(subjob < def_zid_info_waku))
+				if( (gpad_start.os >= 0)&&(subjob >= 100)&&(subjob < 900))
 				{
 					gpad_start.os = -1;
 					optionwindow_sw = 1;
@@ -69,13 +69,13 @@ namespace proj_torlazo
 				gmpzl_work_msg_py = 0;
 				gmpzl_work_msg_w = 2;
 				gmpzl_work_msg_h = 2;
-				gmpzl_work_msg_w_org = sprf_filelist[13].w;
-				gmpzl_work_msg_h_org = sprf_filelist[13].h;
+				gmpzl_work_msg_w_org = sprf_filelist[def_tin_menu].w;
+				gmpzl_work_msg_h_org = sprf_filelist[def_tin_menu].h;
 				
-				if(gmpzl_now_game_mode == 0)
-					def_gmnpzl_sprf_readlist[0] = 3;
-				else if(gmpzl_now_game_mode == 1)
-					def_gmnpzl_sprf_readlist[0] = 4;
+				if(gmpzl_now_game_mode == def_pzl_game_mode.normal)
+					def_gmnpzl_sprf_readlist[0] = def_tin_field_normal;
+				else if(gmpzl_now_game_mode == def_pzl_game_mode.endless)
+					def_gmnpzl_sprf_readlist[0] = def_tin_field_endless;
 				
 				nowloading_mode = 1;
 				nowloading_val = 0;
@@ -163,17 +163,17 @@ namespace proj_torlazo
 				
 				gmsub_pzlbuf_dump();//デバッグ用
 				
-				if(gmpzl_now_game_mode == 0)
+				if(gmpzl_now_game_mode == def_pzl_game_mode.normal)
 				{
 					gmpzl_work_stgscr = 0;
 					gmpzl_work_tgtscr = def_pzl_stage_target[gmpzl_work_nowlevel];
 					gmpzl_work_time = 99;
 					gmpzl_work_time_cnt = gmpzl_work_time_cntspd;
-					numsprset_update(4,gmpzl_work_time,false);
-					numsprset_update(5,gmpzl_work_stgscr,false);
-					numsprset_update(6,gmpzl_work_tgtscr,false);
+					numsprset_update(def_gmpzl_work_numspr_time,gmpzl_work_time,false);
+					numsprset_update(def_gmpzl_work_numspr_stgscr,gmpzl_work_stgscr,false);
+					numsprset_update(def_gmpzl_work_numspr_tgtscr,gmpzl_work_tgtscr,false);
 				}
-				numsprset_update(1,gmpzl_work_nowlevel+1,false);
+				numsprset_update(def_gmpzl_work_numspr_level,gmpzl_work_nowlevel+1,false);
 				
 				gmpzl_work_next_oya = rnd.Next(1, 7);
 				gmpzl_work_next_ko  = rnd.Next(1, 7);
@@ -184,9 +184,9 @@ namespace proj_torlazo
 				
 				gmpzl_work_setnow_skip = true;
 				
-				gmsub_chg_blkspr_mode(3);
+				gmsub_chg_blkspr_mode(def_gmpzl_blocks_normal);
 				
-				jobcnt4 = def_zid_bg_wave;//開始演出用
+				jobcnt4 = 90;//開始演出用
 				
 				subjob++;
 				break;
@@ -204,7 +204,7 @@ namespace proj_torlazo
 			//READY
 			case 102:
 				th_snd.play_req(0,8,100,0,100);
-				spr[def_spr_pzl_msg].TileIndex2D = new Vector2i((0),(30));//READY
+				spr[def_spr_pzl_msg].TileIndex2D = new Vector2i(0,def_gmpzl_menus_ready);//READY
 				gmpzl_work_msg_mode = 1;
 				gmpzl_work_msg_mul = 0.5f;
 				gmpzl_work_msg_mulspd = 0.05f;
@@ -213,7 +213,7 @@ namespace proj_torlazo
 				gmpzl_work_msg_w = def_pos_pzl_msg_ready_wh[0];
 				gmpzl_work_msg_h = def_pos_pzl_msg_ready_wh[1];
 				
-				jobcnt4 = def_zid_bg_wave;
+				jobcnt4 = 90;
 				subjob++;
 				break;
 				
@@ -224,18 +224,18 @@ namespace proj_torlazo
 					break;
 
 				jobcnt4--;
-				if(jobcnt4 == th_fileread_interval)
+				if(jobcnt4 == 50)
 				{
-					numsprset_setefx(0);
-					numsprset_setefx(2);
-					numsprset_setefx(3);
-					numsprset_setefx(1);
+					numsprset_setefx(def_gmpzl_work_numspr_hiscore);
+					numsprset_setefx(def_gmpzl_work_numspr_total);
+					numsprset_setefx(def_gmpzl_work_numspr_maxchain);
+					numsprset_setefx(def_gmpzl_work_numspr_level);
 					
-					if(gmpzl_now_game_mode == 0)
+					if(gmpzl_now_game_mode == def_pzl_game_mode.normal)
 					{
-						numsprset_setefx(4);
-						numsprset_setefx(5);
-						numsprset_setefx(6);
+						numsprset_setefx(def_gmpzl_work_numspr_time);
+						numsprset_setefx(def_gmpzl_work_numspr_stgscr);
+						numsprset_setefx(def_gmpzl_work_numspr_tgtscr);
 					}
 				}
 				
@@ -254,7 +254,7 @@ namespace proj_torlazo
 					break;
 				
 				th_snd.play_req(0,9,100,0,100);
-				spr[def_spr_pzl_msg].TileIndex2D = new Vector2i((0),(27));//START
+				spr[def_spr_pzl_msg].TileIndex2D = new Vector2i(0,def_gmpzl_menus_start);//START
 				gmpzl_work_msg_mode = 1;
 				gmpzl_work_msg_mul = 0.5f;
 				gmpzl_work_msg_mulspd = 0.05f;
@@ -296,11 +296,11 @@ namespace proj_torlazo
 			//ゲーム通常　新規ブロック
 			case 200:
 				
-				if(!gmsub_chk_setblk(3,1,2))
+				if(!gmsub_chk_setblk(def_pzl_startpos_x,def_pzl_startpos_y,def_pzl_start_rot))
 				{
 					Console.WriteLine("Game : GameOver.");
 					jobcnt3 = 1;
-					subjob=def_zid_info_waku;
+					subjob=900;
 					break;
 				}
 				
@@ -331,7 +331,7 @@ namespace proj_torlazo
 			case 201:
 				
 				success = true;
-				if(gmpzl_now_game_mode == 0)
+				if(gmpzl_now_game_mode == def_pzl_game_mode.normal)
 				{
 					gmpzl_work_time_cnt--;
 					if(gmpzl_work_time_cnt <= 0)
@@ -340,14 +340,14 @@ namespace proj_torlazo
 						gmpzl_work_time--;
 						if(gmpzl_work_time <= 10)//残り時間10秒以下
 							th_snd.play_req(0,19,100,0,100);
-						numsprset_update(4,gmpzl_work_time,true);
+						numsprset_update(def_gmpzl_work_numspr_time,gmpzl_work_time,true);
 						
 						if(gmpzl_work_time <= 0)
 						{
 							success = false;
 							Console.WriteLine("Game : TimeOver.");
 							jobcnt3 = 2;
-							subjob=def_zid_info_waku;
+							subjob=900;
 						}
 					}
 				}
@@ -392,8 +392,8 @@ namespace proj_torlazo
 				else//次のブロックへ移す
 				{
 					th_snd.play_req(0,4,100,0,100);
-					wk0 = gmsub_find_freespr(300,0);
-					wk1 = gmsub_find_freespr(300,wk0);
+					wk0 = gmsub_find_freespr(def_zid_pzl_blk_normal,0);
+					wk1 = gmsub_find_freespr(def_zid_pzl_blk_normal,wk0);
 					
 					gmsub_setblk(gmpzl_work_now_x,gmpzl_work_now_y,gmpzl_work_now_rot,gmpzl_work_now_oya,gmpzl_work_now_ko,wk0,wk1);
 					
@@ -443,12 +443,12 @@ namespace proj_torlazo
 				//実績データ判定
 				if(cnt > 0 && gmpzl_chkflg_1to6 == false)
 				{
-					achievement_unlock(5);
+					achievement_unlock(def_achievelist_1to6sequence);
 					gmpzl_chkflg_1to6 = true;
 				}
 				if(gmpzl_work_blk_nowerase >= 10 && gmpzl_chkflg_10erase == false)
 				{	
-					achievement_unlock(6);
+					achievement_unlock(def_achievelist_erace10);
 					gmpzl_chkflg_10erase = true;
 				}
 				
@@ -463,7 +463,7 @@ namespace proj_torlazo
 
 				gmsub_pzlbuf_dump();//デバッグ用
 				
-				gmsub_chg_blkspr_mode(2);
+				gmsub_chg_blkspr_mode(def_gmpzl_blocks_dark);
 				
 				gmsub_chg_eraseblkspr();
 				
@@ -474,7 +474,7 @@ namespace proj_torlazo
 				if( gmpzl_work_blk_nowchain >= 2 && gmpzl_work_maxchain < gmpzl_work_blk_nowchain )
 				{
 					gmpzl_work_maxchain = gmpzl_work_blk_nowchain;
-					numsprset_update(3,gmpzl_work_maxchain-1,true);
+					numsprset_update(def_gmpzl_work_numspr_maxchain,gmpzl_work_maxchain-1,true);
 				}
 				
 				wk0 = gmpzl_work_blk_nowchain;
@@ -486,21 +486,21 @@ namespace proj_torlazo
 				Console.WriteLine("Game : Add points = "+gmpzl_work_nowpts.ToString());
 				
 				spr[def_spr_pzl_pts].Visible = true;
-				numsprset_init_large(7,gmpzl_work_nowpts,4,def_pos_pzl_num_pts[0],def_pos_pzl_num_pts[1],false,6);
+				numsprset_init_large(def_gmpzl_work_numspr_nowpts,gmpzl_work_nowpts,4,def_pos_pzl_num_pts[0],def_pos_pzl_num_pts[1],false,6);
 				if( gmpzl_work_blk_nowchain >= 2 )
 				{
 					spr[def_spr_pzl_chain].Visible = true;
-					numsprset_init_large(8,gmpzl_work_blk_nowchain-1,4,def_pos_pzl_num_chain[0],def_pos_pzl_num_chain[1],false,6);
+					numsprset_init_large(def_gmpzl_work_numspr_nowchain,gmpzl_work_blk_nowchain-1,4,def_pos_pzl_num_chain[0],def_pos_pzl_num_chain[1],false,6);
 				}
 				//実績データ判定
 				if(gmpzl_work_blk_nowchain == 2 && gmpzl_chkflg_1chain == false)
 				{
-					achievement_unlock(3);
+					achievement_unlock(def_achievelist_1chains);
 					gmpzl_chkflg_1chain = true;
 				}
 				if(gmpzl_work_blk_nowchain == 4 && gmpzl_chkflg_3chain == false)
 				{
-					achievement_unlock(4);
+					achievement_unlock(def_achievelist_3chains);
 					gmpzl_chkflg_3chain = true;
 				}
 				
@@ -528,7 +528,7 @@ namespace proj_torlazo
 				
 				subjob = 200;//ブロック落下へ
 				
-				if(gmpzl_now_game_mode == 0)
+				if(gmpzl_now_game_mode == def_pzl_game_mode.normal)
 				{
 					if(gmpzl_work_stgscr >= gmpzl_work_tgtscr)
 					{
@@ -537,13 +537,13 @@ namespace proj_torlazo
 						break;
 					}
 					
-					gmsub_chg_blkspr_mode(3);
+					gmsub_chg_blkspr_mode(def_gmpzl_blocks_normal);
 					
 					break;
 				}
-				if(gmpzl_now_game_mode == 1)
+				if(gmpzl_now_game_mode == def_pzl_game_mode.endless)
 				{
-					gmsub_chg_blkspr_mode(3);
+					gmsub_chg_blkspr_mode(def_gmpzl_blocks_normal);
 					
 					if(gmpzl_work_usedblk < def_pzl_lup_blocks[gmpzl_work_nowlevel])
 						break;
@@ -553,7 +553,7 @@ namespace proj_torlazo
 					gmpzl_work_nowlevel+=1;
 					if(gmpzl_work_nowlevel > 19)
 						gmpzl_work_nowlevel = 19;
-					numsprset_update(1,gmpzl_work_nowlevel+1,true);
+					numsprset_update(def_gmpzl_work_numspr_level,gmpzl_work_nowlevel+1,true);
 					Console.WriteLine("Game : Level Up = "+(gmpzl_work_nowlevel+1).ToString());
 				}
 				
@@ -579,9 +579,9 @@ namespace proj_torlazo
 					wk0 = 21;
 				th_snd.play_req(0,5,100,0,100);
 				th_snd.play_req(0,def_pzl_point_chainvoice[wk0],100,0,100);
-				numsprset_setefx(7);
+				numsprset_setefx(def_gmpzl_work_numspr_nowpts);
 				if(gmpzl_work_blk_nowchain >= 2)
-					numsprset_setefx(8);
+					numsprset_setefx(def_gmpzl_work_numspr_nowchain);
 				gmpzl_work_blk_nowerase_animtone = 24;
 				subjob++;
 				break;
@@ -671,9 +671,9 @@ namespace proj_torlazo
 				mainjob_game_normal_sub_addpoints(gmpzl_work_nowpts);
 				
 				spr[def_spr_pzl_pts].Visible = false;
-				numsprset_clear(7);
+				numsprset_clear(def_gmpzl_work_numspr_nowpts);
 				if(gmpzl_work_blk_nowchain >= 2)
-					numsprset_clear(8);
+					numsprset_clear(def_gmpzl_work_numspr_nowchain);
 				if( gmpzl_work_blk_nowchain >= 2 )
 					spr[def_spr_pzl_chain].Visible = false;
 
@@ -732,7 +732,7 @@ namespace proj_torlazo
 					}
 				}
 				
-				gmsub_chg_blkspr_mode(2);
+				gmsub_chg_blkspr_mode(def_gmpzl_blocks_dark);
 				
 				Console.WriteLine("Game : Drop free space End - "+gmpzl_sw1.ElapsedMilliseconds.ToString()+"ms");
 				
@@ -750,7 +750,7 @@ namespace proj_torlazo
 				on_game_playing = false;
 				th_snd.play_req(1,5,100,0,100);
 				
-				gmsub_chg_blkspr_mode(2);
+				gmsub_chg_blkspr_mode(def_gmpzl_blocks_dark);
 				
 				spr[def_spr_pzl_nowblk].Visible = false;
 				spr[def_spr_pzl_nowblk+1].Visible = false;
@@ -768,7 +768,7 @@ namespace proj_torlazo
 				if(jobcnt4 > 0)
 					break;
 				
-				spr[def_spr_pzl_msg].TileIndex2D = new Vector2i((0),(23));//STAGE CLEAR
+				spr[def_spr_pzl_msg].TileIndex2D = new Vector2i(0,def_gmpzl_menus_stageclear);//STAGE CLEAR
 				gmpzl_work_msg_mode = 1;
 				gmpzl_work_msg_mul = 0.5f;
 				gmpzl_work_msg_mulspd = 0.05f;
@@ -787,18 +787,18 @@ namespace proj_torlazo
 				{
 					th_snd.play_req(0,19,100,0,100);
 					gmpzl_work_time--;
-					numsprset_update(4,gmpzl_work_time,true);
+					numsprset_update(def_gmpzl_work_numspr_time,gmpzl_work_time,true);
 					
 					gmpzl_work_nowpts = (gmpzl_work_nowlevel+1) * 5;
 					gmpzl_work_stgscr += gmpzl_work_nowpts;
 					gmpzl_work_total += gmpzl_work_nowpts;
-					numsprset_update(5,gmpzl_work_stgscr,true);
-					numsprset_update(2,gmpzl_work_total,true);
+					numsprset_update(def_gmpzl_work_numspr_stgscr,gmpzl_work_stgscr,true);
+					numsprset_update(def_gmpzl_work_numspr_total,gmpzl_work_total,true);
 					
 					if(gmpzl_work_hiscore < gmpzl_work_total)
 					{
 						gmpzl_work_hiscore = gmpzl_work_total;
-						numsprset_update(0,gmpzl_work_hiscore,true);
+						numsprset_update(def_gmpzl_work_numspr_hiscore,gmpzl_work_hiscore,true);
 					}
 					
 					jobcnt4 = 3;
@@ -831,9 +831,9 @@ namespace proj_torlazo
 				
 				//実績データ判定
 				if(gmpzl_work_nowlevel == 3)
-					achievement_unlock(1);
+					achievement_unlock(def_achievelist_stage3clr);
 				else if(gmpzl_work_nowlevel == 10)
-					achievement_unlock(2);
+					achievement_unlock(def_achievelist_stage10clr);
 				
 				gpad_yes.os = -1;
 				gpad_no.os = -1;
@@ -880,11 +880,11 @@ namespace proj_torlazo
 					break;
 				}
 				
-				if(gmpzl_work_nowlevel >= 10)
+				if(gmpzl_work_nowlevel >= def_pzl_max_stage)
 				{
 					Console.WriteLine("Game : StageClear End - All clear");
 					jobcnt3 = 4;
-					subjob = def_zid_info_waku;
+					subjob = 900;
 					break;
 				}
 				
@@ -919,7 +919,7 @@ namespace proj_torlazo
 					break;
 				
 				jobcnt4=5;
-				gmsub_chg_blkspr_mode_line(2,jobcnt2);
+				gmsub_chg_blkspr_mode_line(def_gmpzl_blocks_dark,jobcnt2);
 				jobcnt2++;
 				if(jobcnt2 < 8)
 					break;
@@ -938,7 +938,7 @@ namespace proj_torlazo
 				if(jobcnt3 == 3)//体験版終了表示
 				{
 					th_snd.play_req(0,20,100,0,100);
-					spr[def_spr_pzl_msg].TileIndex2D = new Vector2i((0),(21));//体験版
+					spr[def_spr_pzl_msg].TileIndex2D = new Vector2i(0,def_gmpzl_menus_trialend);//体験版
 					gmpzl_work_msg_mode = 1;
 					gmpzl_work_msg_mul = 0.5f;
 					gmpzl_work_msg_mulspd = 0.05f;
@@ -950,7 +950,7 @@ namespace proj_torlazo
 				else if(jobcnt3 == 4)//All Clear!!
 				{
 					th_snd.play_req(0,20,100,0,100);
-					spr[def_spr_pzl_msg].TileIndex2D = new Vector2i(0,(def_gmpzl_menus_allclear));//All Clear
+					spr[def_spr_pzl_msg].TileIndex2D = new Vector2i(0,def_gmpzl_menus_allclear);//All Clear
 					gmpzl_work_msg_mode = 1;
 					gmpzl_work_msg_mul = 0.5f;
 					gmpzl_work_msg_mulspd = 0.05f;
@@ -962,7 +962,7 @@ namespace proj_torlazo
 				else
 				{
 					th_snd.play_req(0,11,100,0,100);
-					spr[def_spr_pzl_msg].TileIndex2D = new Vector2i((0),(22));//GameOver
+					spr[def_spr_pzl_msg].TileIndex2D = new Vector2i(0,def_gmpzl_menus_gameover);//GameOver
 					gmpzl_work_msg_mode = 1;
 					gmpzl_work_msg_mul = 0.5f;
 					gmpzl_work_msg_mulspd = 0.05f;
@@ -1032,7 +1032,7 @@ namespace proj_torlazo
 				//終わり
 				gmpzl_work_blk_anime_sw = false;
 
-				for(x=0;x<10;x++)
+				for(x=0;x<numspr_pearmax;x++)
 					numsprset_clear(x);
 				
 				Console.WriteLine("Game : GameOver End.");
@@ -1041,17 +1041,17 @@ namespace proj_torlazo
 				Console.WriteLine("Game : DataSave Start.");
 				
 				gmpzl_work_maxchain -=1;
-				if(gmpzl_now_game_mode == 0)
+				if(gmpzl_now_game_mode == def_pzl_game_mode.normal)
 				{
-					savedata.set_dword(20,gmpzl_work_hiscore);
-					if(gmpzl_work_maxchain > (int)savedata.get_dword(24))
-						savedata.set_dword(24,gmpzl_work_maxchain);
+					savedata.set_dword(def_savedata_ofs_maxscore_total,gmpzl_work_hiscore);
+					if(gmpzl_work_maxchain > (int)savedata.get_dword(def_savedata_ofs_maxchain_total))
+						savedata.set_dword(def_savedata_ofs_maxchain_total,gmpzl_work_maxchain);
 				}
-				else if(gmpzl_now_game_mode == 1)
+				else if(gmpzl_now_game_mode == def_pzl_game_mode.endless)
 				{
-					savedata.set_dword(8,gmpzl_work_hiscore);
-					if(gmpzl_work_maxchain > (int)savedata.get_dword(12))
-						savedata.set_dword(12,gmpzl_work_maxchain);
+					savedata.set_dword(def_savedata_ofs_maxscore_endless,gmpzl_work_hiscore);
+					if(gmpzl_work_maxchain > (int)savedata.get_dword(def_savedata_ofs_maxchain_endless))
+						savedata.set_dword(def_savedata_ofs_maxchain_endless,gmpzl_work_maxchain);
 				}
 				
 				savedata_rw_req(2);
@@ -1064,7 +1064,7 @@ namespace proj_torlazo
 				{
 					Console.WriteLine("Game : DataSave End.");
 			
-					set_mainjob(4);//タイトルへ
+					set_mainjob(def_mainjob_id_title);//タイトルへ
 				}
 				
 				break;

@@ -57,7 +57,7 @@ namespace proj_torlazo
 
 					jobcnt0 = 0;
 					jobcnt1 = sprf_readlist_1.Length;
-					jobcnt4 = def_zid_bg_wave;
+					jobcnt4 = 90;
 					subjob = 3;
 					return;
 				case 3:
@@ -102,17 +102,17 @@ namespace proj_torlazo
 					if( savedata_initread == 1 )
 					{
 						System.Console.WriteLine( "Init Volumes - Read ok." );
-						System.Console.WriteLine( "Init Volumes - MASTER = " + savedata.get_byte( 0 ) );
-						System.Console.WriteLine( "Init Volumes - BGM = " + savedata.get_byte( 1 ) );
-						System.Console.WriteLine( "Init Volumes - SE = " + savedata.get_byte( 2 ) );
-						System.Console.WriteLine( "Init Volumes - VOICE = " + savedata.get_byte( 3 ) );
-						th_snd.set_vol_master( savedata.get_byte( 0 ), false );
-						th_snd.set_vol_bgm( savedata.get_byte( 1 ), false );
-						th_snd.set_vol_se( savedata.get_byte( 2 ), false );
-						th_snd.set_vol_voice( savedata.get_byte( 3 ), false );
+						System.Console.WriteLine( "Init Volumes - MASTER = " + savedata.get_byte( def_savedata_ofs_vol_master ) );
+						System.Console.WriteLine( "Init Volumes - BGM = " + savedata.get_byte( def_savedata_ofs_vol_bgm ) );
+						System.Console.WriteLine( "Init Volumes - SE = " + savedata.get_byte( def_savedata_ofs_vol_se ) );
+						System.Console.WriteLine( "Init Volumes - VOICE = " + savedata.get_byte( def_savedata_ofs_vol_voice ) );
+						th_snd.set_vol_master( savedata.get_byte( def_savedata_ofs_vol_master ), false );
+						th_snd.set_vol_bgm( savedata.get_byte( def_savedata_ofs_vol_bgm ), false );
+						th_snd.set_vol_se( savedata.get_byte( def_savedata_ofs_vol_se ), false );
+						th_snd.set_vol_voice( savedata.get_byte( def_savedata_ofs_vol_voice ), false );
 
 						//Save->Collectionsフラグ設定
-						for( i = 0; i < 10; i++ )
+						for( i = 0; i < def_collections_max; i++ )
 						{
 							if( savedata.get_byte( def_savedata_ofs_collections + i ) == 1 )
 							{
@@ -128,7 +128,7 @@ namespace proj_torlazo
 					//Collectionがらみ画像のマージ実行（SVドメイン共有メモリ経由で行うので、開始時間がかかる。あらかじめ実行しておく）
 					if( th_mergetex == null )
 					{
-						th_mergetex = new MergeTextureSystem.MergeTexture( dir_img + sprf_filelist[17].fname_us, dir_img + sprf_filelist[19].fname_us, dir_img + sprf_filelist[18].fname_us, 1, -1, -3, 0.5f, thread_alive_check_interval );
+						th_mergetex = new MergeTextureSystem.MergeTexture( dir_img + sprf_filelist[def_tin_title_chara1].fname_us, dir_img + sprf_filelist[def_tin_title_chara1_mask].fname_us, dir_img + sprf_filelist[def_tin_sakura_tex].fname_us, 1, -1, -3, 0.5f, thread_alive_check_interval );
 					}
 
 					subjob = 6;
@@ -185,10 +185,10 @@ namespace proj_torlazo
 			{
 				float spur, spur2;
 				//上部幕ブラインド
-				spur = (float)( base_w + 100 ) / (float)sprf_filelist[ 11 ].w;
-				spur2 = (float)( base_h + 100 ) / (float)sprf_filelist[ 11 ].h;
+				spur = ( base_w + 100 ) / sprf_filelist[ def_tin_color_bar ].w;
+				spur2 = ( base_h + 100 ) / sprf_filelist[ def_tin_color_bar ].h;
 				spr[ def_spr_blind_top ] = new Sce.PlayStation.HighLevel.GameEngine2D.SpriteTile();
-				spr[ def_spr_blind_top ].TextureInfo = ti[ 11 ];
+				spr[ def_spr_blind_top ].TextureInfo = ti[ def_tin_color_bar ];
 				spr[ def_spr_blind_top ].TileIndex2D = new Vector2i( def_colorbar_white, 0 );
 				spr[ def_spr_blind_top ].CenterSprite( Sce.PlayStation.HighLevel.GameEngine2D.Base.TRS.Local.TopLeft );
 	            spr[def_spr_blind_top].Scale = spr[ def_spr_blind_top ].CalcSizeInPixels();
@@ -205,7 +205,7 @@ namespace proj_torlazo
 
 				//壁紙
 				spr[ def_spr_wallpaper_top ] = new Sce.PlayStation.HighLevel.GameEngine2D.SpriteTile();
-				spr[ def_spr_wallpaper_top ].TextureInfo = ti[ 0 ];
+				spr[ def_spr_wallpaper_top ].TextureInfo = ti[ def_tin_wallpaper ];
 				spr[ def_spr_wallpaper_top ].TileIndex2D = new Vector2i( 0, 0 );
 				spr[ def_spr_wallpaper_top ].CenterSprite( Sce.PlayStation.HighLevel.GameEngine2D.Base.TRS.Local.TopLeft );
 	            spr[def_spr_wallpaper_top].Scale = spr[ def_spr_wallpaper_top ].CalcSizeInPixels();
@@ -213,11 +213,11 @@ namespace proj_torlazo
 				spr[def_spr_wallpaper_top].Position = new Sce.PlayStation.Core.Vector2( ( 0 ), base_h - ( 0 ) );
 				spr[ def_spr_wallpaper_top ].BlendMode = Sce.PlayStation.HighLevel.GameEngine2D.Base.BlendMode.Normal;
 				spr[def_spr_wallpaper_top].Visible = false;
-				scene.AddChild( spr[def_spr_wallpaper_top], 20 );
+				scene.AddChild( spr[def_spr_wallpaper_top], def_zid_wallpaper );
 
 				//背景ウェーブ
 				spr[ def_spr_bg_wave_top ] = new Sce.PlayStation.HighLevel.GameEngine2D.SpriteTile();
-				spr[ def_spr_bg_wave_top ].TextureInfo = ti[ 16 ];
+				spr[ def_spr_bg_wave_top ].TextureInfo = ti[ def_tin_bg_wave ];
 				spr[ def_spr_bg_wave_top ].TileIndex2D = new Vector2i( 0, 0 );
 				spr[ def_spr_bg_wave_top ].CenterSprite( Sce.PlayStation.HighLevel.GameEngine2D.Base.TRS.Local.TopLeft );
 	            spr[def_spr_bg_wave_top].Scale = spr[ def_spr_bg_wave_top ].CalcSizeInPixels();
@@ -230,37 +230,37 @@ namespace proj_torlazo
 
 				//オプション枠
 				spr[ def_spr_option_waku_top ] = new Sce.PlayStation.HighLevel.GameEngine2D.SpriteTile();
-				spr[ def_spr_option_waku_top ].TextureInfo = ti[ 27 ];
+				spr[ def_spr_option_waku_top ].TextureInfo = ti[ def_tin_volume_waku ];
 				spr[ def_spr_option_waku_top ].TileIndex2D = new Vector2i( 0, 0 );
 				spr[ def_spr_option_waku_top ].CenterSprite( Sce.PlayStation.HighLevel.GameEngine2D.Base.TRS.Local.TopLeft );
 	            spr[def_spr_option_waku_top].Scale = spr[ def_spr_option_waku_top ].CalcSizeInPixels();
 				spr[def_spr_option_waku_top].Rotate( Sce.PlayStation.HighLevel.GameEngine2D.Base.Math.Deg2Rad( 0.0f ) );
-				spr[def_spr_option_waku_top].Position = new Sce.PlayStation.Core.Vector2( (float)def_pos_option_waku[ 0 ], base_h - def_pos_option_waku[ 1 ] );
+				spr[def_spr_option_waku_top].Position = new Sce.PlayStation.Core.Vector2( def_pos_option_waku[ 0 ], base_h - def_pos_option_waku[ 1 ] );
 				spr[ def_spr_option_waku_top ].BlendMode = Sce.PlayStation.HighLevel.GameEngine2D.Base.BlendMode.Normal;
 				spr[ def_spr_option_waku_top ].Color.A = 1.0f;
 				spr[def_spr_option_waku_top].Visible = false;
 
 				//オプションバー背景
-				for( i = 0; i < 3; i++ )
+				for( i = 0; i < def_spr_option_bar_num; i++ )
 				{
 					spr[ def_spr_option_bar_top + i ] = new Sce.PlayStation.HighLevel.GameEngine2D.SpriteTile();
-					spr[ def_spr_option_bar_top + i ].TextureInfo = ti[ 25 ];
+					spr[ def_spr_option_bar_top + i ].TextureInfo = ti[ def_tin_volume_bar ];
 					spr[ def_spr_option_bar_top + i ].TileIndex2D = new Vector2i( 0, 0 );
 					spr[ def_spr_option_bar_top + i ].CenterSprite( Sce.PlayStation.HighLevel.GameEngine2D.Base.TRS.Local.TopLeft );
 		            spr[def_spr_option_bar_top + i].Scale = spr[ def_spr_option_bar_top + i ].CalcSizeInPixels();
 					spr[def_spr_option_bar_top + i].Rotate( Sce.PlayStation.HighLevel.GameEngine2D.Base.Math.Deg2Rad( 0.0f ) );
-					spr[def_spr_option_bar_top + i].Position = new Sce.PlayStation.Core.Vector2( (float)def_pos_option_bar[ 0 ] + (float)( i * def_pos_option_x_ofs ), base_h - def_pos_option_bar[ 1 ] );
+					spr[def_spr_option_bar_top + i].Position = new Sce.PlayStation.Core.Vector2( def_pos_option_bar[ 0 ] + i * def_pos_option_x_ofs, base_h - def_pos_option_bar[ 1 ] );
 					spr[ def_spr_option_bar_top + i ].BlendMode = Sce.PlayStation.HighLevel.GameEngine2D.Base.BlendMode.Normal;
 					spr[ def_spr_option_bar_top + i ].Color.A = 1.0f;
 					spr[def_spr_option_bar_top + i].Visible = false;
 				
 					spr[ def_spr_option_icon_top + i ] = new Sce.PlayStation.HighLevel.GameEngine2D.SpriteTile();
-					spr[ def_spr_option_icon_top + i ].TextureInfo = ti[ 26 ];
+					spr[ def_spr_option_icon_top + i ].TextureInfo = ti[ def_tin_volume_icon ];
 					spr[ def_spr_option_icon_top + i ].TileIndex2D = new Vector2i( 0, 0 );
 					spr[ def_spr_option_icon_top + i ].CenterSprite( Sce.PlayStation.HighLevel.GameEngine2D.Base.TRS.Local.TopLeft );
 		            spr[def_spr_option_icon_top + i].Scale = spr[ def_spr_option_icon_top + i ].CalcSizeInPixels();
 					spr[def_spr_option_icon_top + i].Rotate( Sce.PlayStation.HighLevel.GameEngine2D.Base.Math.Deg2Rad( 0.0f ) );
-					spr[def_spr_option_icon_top + i].Position = new Sce.PlayStation.Core.Vector2( (float)def_pos_option_icon[ 0 ] + (float)( i * def_pos_option_x_ofs ), base_h - def_pos_option_icon[ 1 ] );
+					spr[def_spr_option_icon_top + i].Position = new Sce.PlayStation.Core.Vector2( def_pos_option_icon[ 0 ] + i * def_pos_option_x_ofs, base_h - def_pos_option_icon[ 1 ] );
 					spr[ def_spr_option_icon_top + i ].BlendMode = Sce.PlayStation.HighLevel.GameEngine2D.Base.BlendMode.Normal;
 					spr[ def_spr_option_icon_top + i ].Color.A = 1.0f;
 					spr[def_spr_option_icon_top + i].Visible = false;
@@ -275,10 +275,10 @@ namespace proj_torlazo
 				};
 
 				//スプライトリスト初期化
-				sprlist2 = new Sce.PlayStation.HighLevel.GameEngine2D.SpriteList(ti[1] );
+				sprlist2 = new Sce.PlayStation.HighLevel.GameEngine2D.SpriteList(ti[ def_tin_sakura ] );
 				sprlist2.Color.A = 0.3f;	//背景パチンコ透明度
 
-				for( i = 0; i < 20; i++ )
+				for( i = 0; i < bg_efx_max; i++ )
 				{
 					bg_efx_flg[ i ] = rnd.Next( 1, 200 );
 					bg_efx_mul[ i ] = def_fadespeed_slow;
@@ -287,7 +287,7 @@ namespace proj_torlazo
 					bg_efx_spd[ i ] = 0.0f;
 
 					spr2[ i ] = new Sce.PlayStation.HighLevel.GameEngine2D.SpriteTile();
-					spr2[ i ].TextureInfo = ti[ 1 ] ;
+					spr2[ i ].TextureInfo = ti[ def_tin_sakura ] ;
 					spr2[ i ].TileIndex2D = new Vector2i( 0, 0 );
 					spr2[ i ].CenterSprite( Sce.PlayStation.HighLevel.GameEngine2D.Base.TRS.Local.Center );
 		            spr2[i].Scale = spr2[ i ].CalcSizeInPixels();
@@ -296,19 +296,19 @@ namespace proj_torlazo
 					spr2[i].Rotate( Sce.PlayStation.HighLevel.GameEngine2D.Base.Math.Deg2Rad( 0.0f ) );
 					spr2[i].Position = new Sce.PlayStation.Core.Vector2( ( - 1000 ), base_h - ( 0 ) );
 					spr2[ i ].BlendMode = Sce.PlayStation.HighLevel.GameEngine2D.Base.BlendMode.Normal;
-					sprlist2.AddChild( spr2[ i ], 30 + i );
+					sprlist2.AddChild( spr2[ i ], def_zid_sakura + i );
 				}
-				scene.AddChild( sprlist2, 30 );
+				scene.AddChild( sprlist2, def_zid_sakura );
 				bg_efx_sw = 0;
 
 				//文字ガシャ用スプライト
-				sprlist3 = new Sce.PlayStation.HighLevel.GameEngine2D.SpriteList( ti[ 12 ] );
+				sprlist3 = new Sce.PlayStation.HighLevel.GameEngine2D.SpriteList( ti[ def_tin_number ] );
 				sprlist3.Color.A = 1.0f;
 
-				for( i = 0; i < 60; i++ )
+				for( i = 0; i < numspr_max; i++ )
 				{
 					spr3[ i ] = new Sce.PlayStation.HighLevel.GameEngine2D.SpriteTile();
-					spr3[ i ].TextureInfo = ti[ 12 ] ;
+					spr3[ i ].TextureInfo = ti[ def_tin_number ] ;
 					spr3[ i ].TileIndex2D = new Vector2i( 10, 0 );
 					spr3[ i ].CenterSprite( Sce.PlayStation.HighLevel.GameEngine2D.Base.TRS.Local.Center );
 		            spr3[i].Scale = spr3[ i ].CalcSizeInPixels();
@@ -318,62 +318,62 @@ namespace proj_torlazo
 				}
 				scene.AddChild( sprlist3, def_zid_number );
 
-				for( i = 0; i < 10; i++ )
+				for( i = 0; i < numspr_pearmax; i++ )
 				{
 					numsprset_clear( i );
 				}
 
 				//枠
 				spr[ def_spr_info_waku_top ] = new Sce.PlayStation.HighLevel.GameEngine2D.SpriteTile();
-				spr[ def_spr_info_waku_top ].TextureInfo = ti[ 9 ];
+				spr[ def_spr_info_waku_top ].TextureInfo = ti[ def_tin_info_waku ];
 				spr[ def_spr_info_waku_top ].TileIndex2D = new Vector2i( 0, 0 );
 				spr[ def_spr_info_waku_top ].CenterSprite( Sce.PlayStation.HighLevel.GameEngine2D.Base.TRS.Local.TopLeft );
 	            spr[def_spr_info_waku_top].Scale = spr[ def_spr_info_waku_top ].CalcSizeInPixels();
 				spr[def_spr_info_waku_top].Rotate( Sce.PlayStation.HighLevel.GameEngine2D.Base.Math.Deg2Rad( 0.0f ) );
-				spr[def_spr_info_waku_top].Position = new Sce.PlayStation.Core.Vector2( (float)def_pos_info_waku[ 0 ], base_h - def_pos_info_waku[ 1 ] );
+				spr[def_spr_info_waku_top].Position = new Sce.PlayStation.Core.Vector2( def_pos_info_waku[ 0 ], base_h - def_pos_info_waku[ 1 ] );
 				spr[ def_spr_info_waku_top ].BlendMode = Sce.PlayStation.HighLevel.GameEngine2D.Base.BlendMode.Normal;
 				spr[def_spr_info_waku_top].Visible = true;
 				scene.AddChild( spr[def_spr_info_waku_top], def_zid_info_waku );
 
 				//情報：OK/Yes
 				spr[ def_spr_info_ok_top ] = new Sce.PlayStation.HighLevel.GameEngine2D.SpriteTile();
-				spr[ def_spr_info_ok_top ].TextureInfo = ti[ 8 ];
+				spr[ def_spr_info_ok_top ].TextureInfo = ti[ def_tin_button ];
 				spr[ def_spr_info_ok_top ].TileIndex2D = new Vector2i( gpadlang_tex_yes[ gpadlang, 0 ], gpadlang_tex_yes[ gpadlang, 1 ] );
 				spr[ def_spr_info_ok_top ].CenterSprite( Sce.PlayStation.HighLevel.GameEngine2D.Base.TRS.Local.TopLeft );
 	            spr[def_spr_info_ok_top].Scale = spr[ def_spr_info_ok_top ].CalcSizeInPixels();
 				spr[def_spr_info_ok_top].Rotate( Sce.PlayStation.HighLevel.GameEngine2D.Base.Math.Deg2Rad( 0.0f ) );
-				spr[def_spr_info_ok_top].Position = new Sce.PlayStation.Core.Vector2( (float)def_pos_gpad_ok[ gpadlang, 0 ], base_h - def_pos_gpad_ok[ gpadlang, 1 ] );
+				spr[def_spr_info_ok_top].Position = new Sce.PlayStation.Core.Vector2( def_pos_gpad_ok[ gpadlang, 0 ], base_h - def_pos_gpad_ok[ gpadlang, 1 ] );
 				spr[ def_spr_info_ok_top ].BlendMode = Sce.PlayStation.HighLevel.GameEngine2D.Base.BlendMode.Normal;
 				spr[def_spr_info_ok_top].Visible = false;
 				scene.AddChild( spr[def_spr_info_ok_top], 942 );
 
 				//情報：CANCEL/No
 				spr[ def_spr_info_cancel_top ] = new Sce.PlayStation.HighLevel.GameEngine2D.SpriteTile();
-				spr[ def_spr_info_cancel_top ].TextureInfo = ti[ 8 ];
+				spr[ def_spr_info_cancel_top ].TextureInfo = ti[ def_tin_button ];
 				spr[ def_spr_info_cancel_top ].TileIndex2D = new Vector2i( gpadlang_tex_no[ gpadlang, 0 ], gpadlang_tex_no[ gpadlang, 1 ] );
 				spr[ def_spr_info_cancel_top ].CenterSprite( Sce.PlayStation.HighLevel.GameEngine2D.Base.TRS.Local.TopLeft );
 	            spr[def_spr_info_cancel_top].Scale = spr[ def_spr_info_cancel_top ].CalcSizeInPixels();
 				spr[def_spr_info_cancel_top].Rotate( Sce.PlayStation.HighLevel.GameEngine2D.Base.Math.Deg2Rad( 0.0f ) );
-				spr[def_spr_info_cancel_top].Position = new Sce.PlayStation.Core.Vector2( (float)def_pos_gpad_cancel_yn[ yesnopos * 2 + gpadlang, 0 ], base_h - def_pos_gpad_cancel_yn[ yesnopos * 2 + gpadlang, 1 ] );
+				spr[def_spr_info_cancel_top].Position = new Sce.PlayStation.Core.Vector2( def_pos_gpad_cancel_yn[ yesnopos * 2 + gpadlang, 0 ], base_h - def_pos_gpad_cancel_yn[ yesnopos * 2 + gpadlang, 1 ] );
 				spr[ def_spr_info_cancel_top ].BlendMode = Sce.PlayStation.HighLevel.GameEngine2D.Base.BlendMode.Normal;
 				spr[def_spr_info_cancel_top].Visible = false;
 				scene.AddChild( spr[def_spr_info_cancel_top], 952 );
 
 				//実績
 				spr[ def_spr_achieve_top ] = new Sce.PlayStation.HighLevel.GameEngine2D.SpriteTile();
-				spr[ def_spr_achieve_top ].TextureInfo = ti[ 13 ];
+				spr[ def_spr_achieve_top ].TextureInfo = ti[ def_tin_menu ];
 				spr[ def_spr_achieve_top ].TileIndex2D = new Vector2i( 0, 0 );
 				spr[ def_spr_achieve_top ].CenterSprite( Sce.PlayStation.HighLevel.GameEngine2D.Base.TRS.Local.TopLeft );
 	            spr[def_spr_achieve_top].Scale = spr[ def_spr_achieve_top ].CalcSizeInPixels();
 				spr[def_spr_achieve_top].Rotate( Sce.PlayStation.HighLevel.GameEngine2D.Base.Math.Deg2Rad( 0.0f ) );
-				spr[def_spr_achieve_top].Position = new Sce.PlayStation.Core.Vector2( (float)def_pos_achieve_unlock[ 0 ], base_h - def_pos_achieve_unlock[ 1 ] );
+				spr[def_spr_achieve_top].Position = new Sce.PlayStation.Core.Vector2( def_pos_achieve_unlock[ 0 ], base_h - def_pos_achieve_unlock[ 1 ] );
 				spr[ def_spr_achieve_top ].BlendMode = Sce.PlayStation.HighLevel.GameEngine2D.Base.BlendMode.Normal;
 				spr[def_spr_achieve_top].Visible = false;
 
 				//ロードシステム初期化
 				loadsys_init();
 
-				set_mainjob( 1 );
+				set_mainjob( def_mainjob_id_autosave_warning );
 			}
 		}
 

@@ -32,7 +32,7 @@ namespace proj_torlazo
 			int chk1 = jobcnt3 - 1;
 			if (chk1 < 0)
 			{
-				chk1 = 5;
+				chk1 = mainjob_title_work_menulist_max - 1;
 			}
 			if (mainjob_title_work_menulist[jobcnt2, chk1] < 0)
 			{
@@ -40,7 +40,7 @@ namespace proj_torlazo
 			}
 
 			int chk2 = jobcnt3 + 1;
-			if (chk2 >= 6)
+			if (chk2 >= mainjob_title_work_menulist_max)
 			{
 				chk2 = 0;
 			}
@@ -48,7 +48,7 @@ namespace proj_torlazo
 			{
 				chk2 += 1;
 			}
-			if (chk2 >= 6)
+			if (chk2 >= mainjob_title_work_menulist_max)
 			{
 				chk2 = 0;
 			}
@@ -84,7 +84,7 @@ namespace proj_torlazo
 				//文字位置/文字列項目
 
 				float bmsp2 = 1 + (jobcnt4f * 0.5f);
-				float[] pos2 = calc_sprpos(13, bmsp2, def_pos_menu[0], def_pos_menu[1]);
+				float[] pos2 = calc_sprpos(def_tin_menu, bmsp2, def_pos_menu[0], def_pos_menu[1]);
 				spr[def_spr_title_menu].Scale = new Vector2(spr[def_spr_title_menu].CalcSizeInPixels().X * bmsp2, spr[def_spr_title_menu].CalcSizeInPixels().Y * bmsp2);
 				spr[def_spr_title_menu].Position = new Vector2(pos2[0], base_h - pos2[1]);
 				spr[def_spr_title_menu].Color.A = 1 - jobcnt4f;
@@ -105,13 +105,13 @@ namespace proj_torlazo
 				}
 
 				//画面テキスト
-				pos2 = calc_sprpos(2, bmsp2, def_pos_title_logo[0], def_pos_title_logo[1]);
+				pos2 = calc_sprpos(def_tin_title_logo, bmsp2, def_pos_title_logo[0], def_pos_title_logo[1]);
 				spr[def_spr_title_logo].Scale = new Vector2(spr[def_spr_title_logo].CalcSizeInPixels().X * bmsp2, spr[def_spr_title_logo].CalcSizeInPixels().Y * bmsp2);
 				spr[def_spr_title_logo].Position = new Vector2(pos2[0], base_h - pos2[1]);
 				spr[def_spr_title_logo].Color.A = 1 - jobcnt4f;
 
 				//キャラテキスト(歌詞)
-				pos2 = calc_sprpos(17, bmsp2, def_pos_title_chara1[0], def_pos_title_chara1[1]);
+				pos2 = calc_sprpos(def_tin_title_chara1, bmsp2, def_pos_title_chara1[0], def_pos_title_chara1[1]);
 				spr[def_spr_title_chara1].Scale = new Vector2(spr[def_spr_title_chara1].CalcSizeInPixels().X * bmsp2, spr[def_spr_title_chara1].CalcSizeInPixels().Y * bmsp2);
 				spr[def_spr_title_chara1].Position = new Vector2(pos2[0], base_h - pos2[1]);
 				spr[def_spr_title_chara1].Color.A = 1 - jobcnt4f;
@@ -227,7 +227,7 @@ namespace proj_torlazo
 
 			//バージョン情報
 			spr[def_spr_title_verinfo] = new SpriteTile();
-			spr[def_spr_title_verinfo].TextureInfo = ti[22];
+			spr[def_spr_title_verinfo].TextureInfo = ti[def_tin_version_info];
 			spr[def_spr_title_verinfo].TileIndex2D = new Vector2i(0, 0);
 			spr[def_spr_title_verinfo].CenterSprite(TRS.Local.TopLeft);
 			spr[def_spr_title_verinfo].Scale = spr[def_spr_title_verinfo].CalcSizeInPixels();
@@ -243,7 +243,7 @@ namespace proj_torlazo
 
 			//画面テキスト
 			spr[def_spr_title_logo] = new SpriteTile();
-			spr[def_spr_title_logo].TextureInfo = ti[2];
+			spr[def_spr_title_logo].TextureInfo = ti[def_tin_title_logo];
 			spr[def_spr_title_logo].TileIndex2D = new Vector2i(0, 0);
 			spr[def_spr_title_logo].CenterSprite(TRS.Local.TopLeft);
 			spr[def_spr_title_logo].Scale = spr[def_spr_title_logo].CalcSizeInPixels();
@@ -251,7 +251,7 @@ namespace proj_torlazo
 			spr[def_spr_title_logo].Position = new Vector2(def_pos_title_logo[0], base_h - def_pos_title_logo[1]);
 			spr[def_spr_title_logo].BlendMode = BlendMode.Normal;
 			spr[def_spr_title_logo].Visible = true;
-			scene.AddChild(spr[def_spr_title_logo], 100);
+			scene.AddChild(spr[def_spr_title_logo], def_zid_title_logo);
 
 			//歌詞
 
@@ -264,9 +264,9 @@ namespace proj_torlazo
 			spr[def_spr_title_chara1].Rotate(Math.Deg2Rad(0));
 			spr[def_spr_title_chara1].Position = new Vector2(def_pos_title_chara1[0], base_h - def_pos_title_chara1[1]);
 			spr[def_spr_title_chara1].BlendMode = BlendMode.Normal;
-			spr[def_spr_title_chara1].Color.A = (float)1;
+			spr[def_spr_title_chara1].Color.A = 1f;
 			spr[def_spr_title_chara1].Visible = true;
-			scene.AddChild(spr[def_spr_title_chara1], 110);
+			scene.AddChild(spr[def_spr_title_chara1], def_zid_title_chara1);
 
 			//---------
 
@@ -281,7 +281,7 @@ namespace proj_torlazo
 
 			//メインメニュー項目「SPELL START」
 			spr[def_spr_title_menu] = new SpriteTile();
-			spr[def_spr_title_menu].TextureInfo = ti[13];
+			spr[def_spr_title_menu].TextureInfo = ti[def_tin_menu];
 			spr[def_spr_title_menu].TileIndex2D = new Vector2i(0, 39);
 			spr[def_spr_title_menu].CenterSprite(TRS.Local.TopLeft);
 			spr[def_spr_title_menu].Scale = spr[def_spr_title_menu].CalcSizeInPixels();
@@ -293,7 +293,7 @@ namespace proj_torlazo
 
 			//フォーカス位置
 			spr[def_spr_title_menu + 1] = new SpriteTile();
-			spr[def_spr_title_menu + 1].TextureInfo = ti[13];
+			spr[def_spr_title_menu + 1].TextureInfo = ti[def_tin_menu];
 			spr[def_spr_title_menu + 1].TileIndex2D = new Vector2i(0, 0);
 			spr[def_spr_title_menu + 1].CenterSprite(TRS.Local.TopLeft);
 			spr[def_spr_title_menu + 1].Scale = spr[def_spr_title_menu + 1].CalcSizeInPixels();
@@ -305,7 +305,7 @@ namespace proj_torlazo
 			scene.AddChild(spr[def_spr_title_menu + 1], def_zid_title_menu - 1);
 
 			spr[def_spr_title_menu + 2] = new SpriteTile();
-			spr[def_spr_title_menu + 2].TextureInfo = ti[13];
+			spr[def_spr_title_menu + 2].TextureInfo = ti[def_tin_menu];
 			spr[def_spr_title_menu + 2].TileIndex2D = new Vector2i(0, 0);
 			spr[def_spr_title_menu + 2].CenterSprite(TRS.Local.TopLeft);
 			spr[def_spr_title_menu + 2].Scale = spr[def_spr_title_menu + 2].CalcSizeInPixels();
@@ -314,15 +314,15 @@ namespace proj_torlazo
 			spr[def_spr_title_menu + 2].BlendMode = BlendMode.Normal;
 			spr[def_spr_title_menu + 2].Color.A = def_fadespeed_fast;
 			spr[def_spr_title_menu + 2].Visible = false;
-			scene.AddChild(spr[def_spr_title_menu + 2], def_zid_input_check_vals);
+			scene.AddChild(spr[def_spr_title_menu + 2], def_zid_title_menu - 2);
 
 			//メインメニュー +ver1.1
 			//ランキング
 
 			//メインメニュー項目「ランキング」
 			spr[def_spr_menu_hiscore] = new SpriteTile();
-			spr[def_spr_menu_hiscore].TextureInfo = ti[13];
-			spr[def_spr_menu_hiscore].TileIndex2D = new Vector2i(0, 0);
+			spr[def_spr_menu_hiscore].TextureInfo = ti[def_tin_menu];
+			spr[def_spr_menu_hiscore].TileIndex2D = new Vector2i(0, mainjob_title_work_menulist_hiscore_text);
 			spr[def_spr_menu_hiscore].CenterSprite(TRS.Local.TopLeft);
 			spr[def_spr_menu_hiscore].Scale = spr[def_spr_menu_hiscore].CalcSizeInPixels();
 			spr[def_spr_menu_hiscore].Rotate(Math.Deg2Rad(0));
@@ -336,8 +336,8 @@ namespace proj_torlazo
 
 			//メインメニュー項目「連鎖一覧」
 			spr[def_spr_menu_chain] = new SpriteTile();
-			spr[def_spr_menu_chain].TextureInfo = ti[13];
-			spr[def_spr_menu_chain].TileIndex2D = new Vector2i(0, 28);
+			spr[def_spr_menu_chain].TextureInfo = ti[def_tin_menu];
+			spr[def_spr_menu_chain].TileIndex2D = new Vector2i(0, mainjob_title_work_menulist_chain_text);
 			spr[def_spr_menu_chain].CenterSprite(TRS.Local.TopLeft);
 			spr[def_spr_menu_chain].Scale = spr[def_spr_menu_chain].CalcSizeInPixels();
 			spr[def_spr_menu_chain].Rotate(Math.Deg2Rad(0));

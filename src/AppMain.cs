@@ -998,6 +998,6 @@ namespace proj_torlazo
 		private static AppMain.st_pzl_buffer[][]	pzl_buf;	// @@@ とどまる予定
 		private static AppMain.st_pzl_buffer[][]	pzl_initbuf;
 
-		private static SystemEvents.RestoredEventHandler	ai; //! デリゲート変数として見えないといけないのです
+		private static SystemEvents.RestoredEventHandler	onrestored_handler; //! デリゲート変数として見えないといけないのです
 	}
 }

@@ -61,14 +61,14 @@ namespace proj_torlazo
 			gmpzl_work_now_mul = def_gmpzl_work_now_mulmin;
 			gmpzl_work_now_mulspd = def_gmpzl_work_now_mulspd;
 			gmpzl_chkflg_1chain = gmpzl_chkflg_3chain = gmpzl_chkflg_10erase = gmpzl_chkflg_1to6 = gmpzl_chkflg_100k = false;
-			gmpzl_work_hiscore = (int)savedata.get_dword(mode == 0 ? def_savedata_ofs_maxscore_total : def_savedata_ofs_maxscore_endless);
+			gmpzl_work_hiscore = (int)savedata.get_dword(mode == def_pzl_game_mode.normal ? def_savedata_ofs_maxscore_total : def_savedata_ofs_maxscore_endless);
 			gmsub_pzlbuf_init_stgbuf();
 
 			// 数字 0～6（最高点、レベル、合計、最大連鎖、時間、ステージ得点、目標：エンドレスは時間から先なし）
 			int[][] pos = { def_pos_pzl_num_hiscore, def_pos_pzl_num_level, def_pos_pzl_num_total, def_pos_pzl_num_maxchain, def_pos_pzl_num_time, def_pos_pzl_num_stgscr, def_pos_pzl_num_tgtscr };
 			int[] val = { gmpzl_work_hiscore, 1, 0, 0, gmpzl_work_time, 0, gmpzl_work_tgtscr };
 			int[] keta = { 6, 2, 6, 3, 2, 6, 6 };
-			for (i = 0; i < ((mode == 0) ? pos.Length : def_gmpzl_work_numspr_time); i++)
+			for (i = 0; i < ((mode == def_pzl_game_mode.normal) ? pos.Length : def_gmpzl_work_numspr_time); i++)
 				numsprset_init_large(i, val[i], keta[i], pos[i][0], pos[i][1], false, 0);
 
 			Console.WriteLine("Game : Init - mode = " + mode + " / hiscore = " + gmpzl_work_hiscore);

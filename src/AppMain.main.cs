@@ -53,8 +53,8 @@ namespace proj_torlazo
 			new Thread(th_purchase_main) { IsBackground = true }.Start();
 
 			// 復帰イベント
-			ai = (sender, e) => { flag_onrestored = true; };
-			SystemEvents.OnRestored += ai;
+			onrestored_handler = (sender, e) => { flag_onrestored = true; };
+			SystemEvents.OnRestored += onrestored_handler;
 
 			set_mainjob(def_mainjob_id_sysinit);
 			while (true)

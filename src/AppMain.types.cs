@@ -53,15 +53,15 @@ namespace proj_torlazo
 			}
 		}
 		
-		// Dual shock 4 button set
+		// game pad button state
 		private struct gpad_set
 		{
-			// device index
+			// held down now (1) or not (0)
 			public int dn;
-			// value of accelerometer Y-axis
+			// new press (0) until taken (-1)
 			public int os;
 			public int os_chk;
-			// guaging
+			// auto-repeat (0 every ar_int frames held) until taken (-1)
 			public int ar;
 			public int ar_int;
 			public int ar_cnt;
@@ -117,10 +117,10 @@ namespace proj_torlazo
 			// common
 			public int      num;        // block kind number
 			public bool     is_parent;  // parent block is 1 in 3x3
-			public bool     link_u;     // can move up
-			public bool     link_d;     // can move down
-			public bool     link_l;     // can move left
-			public bool     link_r;     // can move right
+			public bool     link_u;     // linked to the block above
+			public bool     link_d;     // linked to the block below
+			public bool     link_l;     // linked to the block on the left
+			public bool     link_r;     // linked to the block on the right
 			public bool     erased;     // erase condition check
 
 			// animation

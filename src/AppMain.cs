@@ -255,7 +255,7 @@ namespace proj_torlazo
 		private const int		def_achievelist_1chains				= 3;
 		private const int		def_achievelist_3chains				= 4;
 		private const int		def_achievelist_1to6sequence		= 5;
-		private const int		def_achievelist_erace10				= 6;
+		private const int		def_achievelist_erase10				= 6;
 		private const int		def_achievelist_endless10000		= 7;
 		private const int		def_achievelist_foundinputcheck		= 8;
 		private const int		def_achievelist_onpurchase			= 9;
@@ -780,7 +780,7 @@ namespace proj_torlazo
 		// NowLoading
 		//-----------------------------
 		private static int[,]				nowloading_pos;
-		private static TextureInfo			nowloadind_ti;			//!<ロード用テクスチャ情報
+		private static TextureInfo			nowloading_ti;			//!<ロード用テクスチャ情報
 		private static int					nowloading_mode; //! 1でNowLoadingすんの。2でinfomsgと連動だから同じじゃないのよ。
 		private static int					nowloading_sw; //!NowLoading SW  (@@@ 20121214 オヤー？)
 		private static int					nowloading_val; //! action counter

@@ -448,7 +448,7 @@ namespace proj_torlazo
 				}
 				if(gmpzl_work_blk_nowerase >= 10 && gmpzl_chkflg_10erase == false)
 				{	
-					achievement_unlock(def_achievelist_erace10);
+					achievement_unlock(def_achievelist_erase10);
 					gmpzl_chkflg_10erase = true;
 				}
 				

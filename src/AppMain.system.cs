@@ -31,7 +31,7 @@ namespace proj_torlazo
 						case 0:
 							savedata_initread = savedata.read() ? 1 : 0;
 							Console.WriteLine("File read : Save data = " + (savedata_initread == 1 ? "Read ok." : "Not read."));
-							nowloadind_ti = new TextureInfo(new Texture2D(System.IO.File.ReadAllBytes(dir_img + nowloading_sprf.fname_us), false), new Vector2i(nowloading_sprf.xcnt, nowloading_sprf.ycnt));
+							nowloading_ti = new TextureInfo(new Texture2D(System.IO.File.ReadAllBytes(dir_img + nowloading_sprf.fname_us), false), new Vector2i(nowloading_sprf.xcnt, nowloading_sprf.ycnt));
 							break;
 						case 1:
 							string fname = (nowlang == def_txtval_lang_jp) ? sprf_filelist[th_fileread_fn].fname_jp : sprf_filelist[th_fileread_fn].fname_us;
@@ -390,12 +390,12 @@ namespace proj_torlazo
 
 		private static void loopsub_nowloading()
 		{
-			if (nowloading_sw == 0 || nowloadind_ti == null) return;
+			if (nowloading_sw == 0 || nowloading_ti == null) return;
 			SpriteTile s = spr[def_spr_nld_top];
 			if (s == null)
 			{
 				s = spr[def_spr_nld_top] = new SpriteTile();
-				s.TextureInfo = nowloadind_ti;
+				s.TextureInfo = nowloading_ti;
 				s.CenterSprite(TRS.Local.TopLeft);
 				s.Scale = s.CalcSizeInPixels();
 				s.BlendMode = BlendMode.Normal;
